@@ -9,7 +9,8 @@ namespace WelriTro.X.Common
     /// </summary>
     public static class AppSettings
     {
-        public const string ApiAddress = "https://tvapi.example";
+        public static string ApiAddress { get; set; } = "https://tvapi.example";
+        public static string ChannelsAddress { get; set; } = "https://channels.example";
         private const string AndroidAppId = "com.IxreTix.WelriTro";
         private const string IosAppId = "com.ixretix.WelriTro";
         public const string AndroidUrl = "http://links.example/get-android";

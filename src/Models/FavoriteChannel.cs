@@ -22,7 +22,7 @@ namespace WelriTro.X.Common.Models
         }
 
         [PrimaryKey]
-        public Guid Key { get; private set; }
+        public Guid Key { get; set; }
 
         [Column("Created")]
         public DateTimeOffset Created { get; set; }

@@ -23,10 +23,10 @@ namespace WelriTro.X.Common.Models
         /// A nullable Id, so a new row starts with no Id until it is stored.
         /// </summary>
         [PrimaryKey]
-        public int? Id { get; private set; }
+        public int? Id { get; set; }
 
         [Column("Key")]
-        public Guid Key { get; private set; }
+        public Guid Key { get; set; }
 
         [Column("Accessed")]
         public DateTime Accessed { get; set; }

@@ -1,10 +1,6 @@
-using ImgTableLayoutDemo;
 
-using WelriTro.X.Common.Delegates;
 using WelriTro.X.Common.Interfaces;
-using WelriTro.X.Common.Messages;
 using WelriTro.X.Common.Models;
-using WelriTro.X.Common.Utility;
 using WelriTro.X.Common.Views;
 
 using Syncfusion.ListView.XForms;

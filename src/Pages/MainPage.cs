@@ -13,25 +13,6 @@ using WelriTro.X.Common.Helpers;
 
 namespace WelriTro.X.Common.Pages {
 	public partial class MainPage : ContentPage {
-		private DataTemplate CreateGroupHeaderTemplate() {
-			return new DataTemplate(() => {
-				var header = new ContentView();
-				// The cast throws if the resource under this key is not a Color.
-				header.BackgroundColor = (Color)LookupStaticResource("group_header");
-				var label = new Label();
-				// Binds to each group's Key, which the header shows as the group name.
-				label.SetBinding(Label.TextProperty, "Key");
-				label.FontSize = 22;
-				label.FontAttributes = FontAttributes.Bold;
-				label.HorizontalTextAlignment = TextAlignment.Start;
-				label.VerticalTextAlignment = TextAlignment.Center;
-				label.TextColor = (Color)LookupStaticResource("icons");
-				label.Margin = new Thickness(20, 0, 0, 0);
-				header.Content = label;
-				return new ViewCell { View = header };
-			});
-		}
-
 		/// <summary>
 		/// Page resources take precedence over application resources with the same key. A key found
 		/// in neither throws KeyNotFoundException instead of returning null.

@@ -5,6 +5,8 @@ using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DeviceOrientation.Forms.Plugin.Abstractions;
+using Syncfusion.DataSource;
+using WelriTro.X.Common.Comparers;
 using WelriTro.X.Common.Interfaces;
 using WelriTro.X.Common.Models;
 using WelriTro.X.Common.ViewModel;
@@ -30,6 +32,48 @@ namespace WelriTro.X.Common.Pages
         public MainPage()
         {
             InitializeComponent();
+
+            var channelTemplate = new DataTemplate(new ChannelItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
+            var swipeTemplate = new DataTemplate(CreateFavoriteItemView);
+            foreach (var list in new[] { allChannelsList, recentList, favoritesList, filteredList })
+            {
+                list.ItemTemplate = channelTemplate;
+                list.RightSwipeTemplate = swipeTemplate;
+            }
+            languagesList.ItemTemplate = CreateLanguageTemplate();
+            recentList.GroupHeaderTemplate = CreateGroupHeaderTemplate();
+
+            allChannelsList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<string>(System.StringComparer.CurrentCultureIgnoreCase, c => c.Name) });
+            filteredList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<string>(System.StringComparer.CurrentCultureIgnoreCase, c => c.Name) });
+            favoritesList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<DateTime?>(new DateTimeComparer(true), c => c.LastAccessed) });
+            // History rows hide the channel's members, so they are read through RecentChannelViewModel.
+            recentList.DataSource.GroupDescriptors.Add(new GroupDescriptor
+            {
+                KeySelector = item => GroupHeader(((RecentChannelViewModel)item).AccessTimeKey),
+                Comparer = new GroupResultComparer<GroupHeaderViewModel>(header => header.Rank)
+            });
+            recentList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<DateTime?>(new DateTimeComparer(true), c => ((RecentChannelViewModel)c).Accessed) });
+        }
+
+        private static GroupHeaderViewModel GroupHeader(AccessTimeGroup.Key key)
+        {
+            switch (key)
+            {
+                case AccessTimeGroup.Key.Today: return GroupHeaderViewModel.Today;
+                case AccessTimeGroup.Key.Yesterday: return GroupHeaderViewModel.Yesterday;
+                case AccessTimeGroup.Key.LastWeek: return GroupHeaderViewModel.LastWeek;
+                case AccessTimeGroup.Key.LastMonth: return GroupHeaderViewModel.LastMonth;
+                case AccessTimeGroup.Key.Older: return GroupHeaderViewModel.Older;
+                default: return GroupHeaderViewModel.Invalid;
+            }
+        }
+
+        private sealed partial class ChannelItemTemplate
+        {
+            /// <summary>
+            /// The elements whose resources the template looks in before the application's.
+            /// </summary>
+            internal object[] parentValues;
         }
 
         /// <summary>

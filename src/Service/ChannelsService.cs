@@ -11,7 +11,7 @@ namespace WelriTro.X.Common.Service
 	{
 		public async Task<List<WelriTro.Common.Models.TvChannel>> GetChannels()
 		{
-			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { BaseAddress = new Uri("https://channels.example") })
+			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { BaseAddress = new Uri(AppSettings.ChannelsAddress) })
 			{
 				try
 				{

@@ -125,7 +125,7 @@ namespace WelriTro.X.Common.Views
                 var unqualifiedRequestedAspect = (double)child.GetValue(AspectLayout.AspectProperty);
                 if (double.IsNaN(unqualifiedRequestedAspect))
                 {
-                    Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x, y, width, height));
+                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x, y, width, height));
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace WelriTro.X.Common.Views
                     // layout.
                     var offsetX = (width - consumerAspect) / 2;
                     var offsetY = (height - consumerHeight) / 2;
-                    Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(offsetX, offsetY, consumerAspect, consumerHeight));
+                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(offsetX, offsetY, consumerAspect, consumerHeight));
                 }
             }
         }
