@@ -33,7 +33,7 @@ namespace Syncfusion.DataSource.Extensions
 {
     public class GroupResult
     {
-        internal GroupResult(object key, IEnumerable items)
+        public GroupResult(object key, IEnumerable items)
         {
             Key = key;
             Items = items;
