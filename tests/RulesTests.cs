@@ -16,6 +16,16 @@ namespace Tests
 {
     public class RulesTests
     {
+        public RulesTests()
+        {
+            Host.Phone.SetUpPlatform();
+        }
+
+        class ArrangedAspectLayout : AspectLayout
+        {
+            public void Arrange(double width, double height) => LayoutChildren(0, 0, width, height);
+        }
+
         static TvChannel Channel(string name, string key = null) =>
             new TvChannel(name) { Key = key == null ? Guid.NewGuid() : Guid.Parse(key), MediaUrl = "http://streams.example/" + name };
 
@@ -156,14 +166,13 @@ namespace Tests
             Assert.Equal(new[] { "Unknown License", "Apache License v2.0", "Commercial License", "Microsoft .NET Library License",
                 "Microsoft Public License", "MIT License", "Proprietary License" }, texts);
             Assert.Equal("Unknown License", new ComponentViewModel("c", "a", (License)99, "https://licences.example").LicenseType);
-            Assert.Throws<UriFormatException>(() => new ComponentViewModel("c", "a", License.MIT, "/LICENSE"));
+            Assert.Throws<UriFormatException>(() => new ComponentViewModel("c", "a", License.MIT, "LICENSE.md"));
         }
 
         [Fact]
         public void AspectLayoutMeasuresOnEitherBasisAndCentresAChild()
         {
-            Host.Phone.SetUpPlatform();
-            var layout = new AspectLayout { SelfAspect = 16.0 / 9.0 };
+            var layout = new ArrangedAspectLayout { SelfAspect = 16.0 / 9.0 };
             Assert.Equal(new Size(320, 180), layout.Measure(320, double.PositiveInfinity).Request);
             Assert.Equal(new Size(160, 90), layout.Measure(double.PositiveInfinity, 90).Request);
             Assert.Equal(new Size(320, 180), layout.Measure(320, 1000).Request);
@@ -172,7 +181,7 @@ namespace Tests
             var child = new BoxView();
             AspectLayout.SetAspect(child, 1.0);
             layout.Children.Add(child);
-            layout.Layout(new Rectangle(0, 0, 320, 180));
+            layout.Arrange(320, 180);
             Assert.Equal(new Rectangle(70, 0, 180, 180), child.Bounds);
         }
     }
