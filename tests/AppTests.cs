@@ -185,11 +185,11 @@ namespace Tests
             var phone = await Start(dismissNotice: true);
             // While nothing plays, a tap on the video puts a new player in place, bound as the old one.
             var player = phone.Shown.FindByName<Octane.Xam.VideoPlayer.VideoPlayer>("VideoPlayer");
-            await Tap(phone, "[video] Idle ");
+            await Tap(phone, "[video] Idle volume 100 ");
             Assert.NotSame(player, ((ContentView)phone.Shown.FindByName("VideoContainer")).Content);
 
             await Tap(phone, "Prairie Sports");
-            Assert.Contains("[video] Playing http://streams.example/prairie-sports.m3u8", Texts(phone));
+            Assert.Contains("[video] Playing volume 100 http://streams.example/prairie-sports.m3u8", Texts(phone));
             Assert.Equal(Octane.Xam.VideoPlayer.Constants.PlayerState.Playing, ViewModel(phone).PlayerState);
             var channel = ViewModel(phone).SelectedChannel;
             Assert.Equal("Prairie Sports", channel.Name);
@@ -231,7 +231,7 @@ namespace Tests
             phone = await Start();
             var player = phone.Shown.FindByName<Octane.Xam.VideoPlayer.VideoPlayer>("VideoPlayer");
             Assert.True(ViewModel(phone).IsMuted);
-            Assert.Equal(0, player.Volume);
+            Assert.Contains("[video] Idle volume 0 ", Texts(phone));
             ViewModel(phone).IsMuted = false;
             Assert.Equal(100, player.Volume);
         }
@@ -339,7 +339,7 @@ namespace Tests
             var phone = await Start(dismissNotice: true);
             var printed = await Printed(() => phone.Touch("rotate"));
             Assert.Equal("title bar: hidden", printed.Trim());
-            Assert.Equal(new[] { "[video] Idle " }, Texts(phone));
+            Assert.Equal(new[] { "[video] Idle volume 100 " }, Texts(phone));
 
             printed = await Printed(() => phone.Touch("rotate"));
             Assert.Equal("title bar: shown", printed.Trim());

@@ -100,7 +100,7 @@ namespace Host
             Image { Source: FileImageSource file } => $"[{file.File}]",
             Image { Source: UriImageSource uri } => $"[{uri.Uri}]",
             Image { Source: not null } => "[image]",
-            Octane.Xam.VideoPlayer.VideoPlayer player => $"[video] {player.State} {player.Source}",
+            Octane.Xam.VideoPlayer.VideoPlayer player => $"[video] {player.State} volume {player.Volume} {player.Source}",
             Switch toggle => toggle.IsToggled ? "[on]" : "[off]",
             _ => null,
         };
