@@ -117,11 +117,12 @@ namespace Tests
             EditServedChannels(channels =>
             {
                 channels[0]["name"] = "Harbour News 25";
+                channels[1]["lang"] = "french";
                 channels.RemoveAt(5);
             });
 
             var screen = Texts(await Start());
-            Assert.Contains("Added: 0 / Updated: 1 / Removed: 1 / Total Channels: 5", screen);
+            Assert.Contains("Added: 0 / Updated: 2 / Removed: 1 / Total Channels: 5", screen);
             Assert.Contains("Harbour News 25", screen);
             Assert.DoesNotContain("Vallée Info", screen);
             Assert.NotNull(AppSettings.LastSuccessfulSyncUtc);
@@ -249,8 +250,8 @@ namespace Tests
                     new RecentChannel(keys["Prairie Sports"], now.AddDays(-40)),
                     new RecentChannel(keys["Rheinblick TV"], now.AddDays(-3)),
                     new RecentChannel(keys["Canal Lumière"], now.AddDays(-20)),
-                    new RecentChannel(keys["Canal Lumière"], now.AddMinutes(-1)),
-                    new RecentChannel(keys["Vallée Info"], now.AddMinutes(-2)),
+                    new RecentChannel(keys["Canal Lumière"], now.AddMinutes(-2)),
+                    new RecentChannel(keys["Vallée Info"], now.AddMinutes(-1)),
                     new RecentChannel(keys["Harbour News 24"], now.AddDays(-1)),
                 });
             }
@@ -258,7 +259,7 @@ namespace Tests
             var phone = await Start();
             await Drawer(phone, "History");
             var history = Texts(phone).Skip(5).Where(t => !t.StartsWith("[") && t != "English" && t != "German" && t != "French");
-            Assert.Equal(new[] { "Today", "Canal Lumière", "Vallée Info", "Yesterday", "Harbour News 24", "Last Week", "Rheinblick TV", "Older", "Prairie Sports" }, history);
+            Assert.Equal(new[] { "Today", "Vallée Info", "Canal Lumière", "Yesterday", "Harbour News 24", "Last Week", "Rheinblick TV", "Older", "Prairie Sports" }, history);
         }
 
         [Fact]
