@@ -20,7 +20,6 @@ namespace Host
         public App App { get; private set; }
         public Page Shown { get; private set; }
         public bool Closed { get; private set; }
-        public DeviceOrientations Orientation => orientation.Current;
 
         /// <summary>Starts the app like a new process and waits for the shown page's view model to be ready.</summary>
         public static async Task<Phone> Start(string channelsAddress, string dataFolder)

@@ -11,7 +11,7 @@ namespace Plugin.Share
 
         private class ConsoleShare : IShare
         {
-            public Task<bool> Share(ShareMessage message, ShareOptions options = null)
+            public Task<bool> Share(ShareMessage message)
             {
                 Console.WriteLine($"share: {message.Title} {message.Text} {message.Url}");
                 return Task.FromResult(true);
@@ -24,7 +24,7 @@ namespace Plugin.Share.Abstractions
 {
     public interface IShare
     {
-        Task<bool> Share(ShareMessage message, ShareOptions options = null);
+        Task<bool> Share(ShareMessage message);
     }
 
     public class ShareMessage
@@ -32,9 +32,5 @@ namespace Plugin.Share.Abstractions
         public string Title { get; set; }
         public string Text { get; set; }
         public string Url { get; set; }
-    }
-
-    public class ShareOptions
-    {
     }
 }
