@@ -43,8 +43,9 @@ namespace WelriTro.X.Common.Pages
             languagesList.ItemTemplate = CreateLanguageTemplate();
             recentList.GroupHeaderTemplate = CreateGroupHeaderTemplate();
 
-            allChannelsList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<string>(System.StringComparer.CurrentCultureIgnoreCase, c => c.Name) });
-            filteredList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<string>(System.StringComparer.CurrentCultureIgnoreCase, c => c.Name) });
+            var byName = new ChannelViewModelComparer<string>(System.StringComparer.CurrentCultureIgnoreCase, c => c.Name);
+            allChannelsList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = byName });
+            filteredList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = byName });
             favoritesList.DataSource.SortDescriptors.Add(new SortDescriptor { Comparer = new ChannelViewModelComparer<DateTime?>(new DateTimeComparer(true), c => c.LastAccessed) });
             // History rows hide the channel's members, so they are read through RecentChannelViewModel.
             recentList.DataSource.GroupDescriptors.Add(new GroupDescriptor
