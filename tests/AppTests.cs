@@ -4,8 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using Host;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using WelriTro.Common.Models;
@@ -383,17 +385,19 @@ namespace Tests
         {
             Phone.SetUpPlatform();
             AppSettings.ApiAddress = address;
-            File.WriteAllText(Path.Combine(serverFolder, "PikaTV.json"),
-                "[{\"id\": 7, \"guid\": \"2283842a-8d47-4d52-9d8e-8a2a55b2e868\", \"active\": true, \"name\": \"Pika\", \"language\": \"german\", \"server\": \"s1\"}]");
+            // The table the app reads is named by the JsonObject title of its Channel model.
+            var table = Path.Combine(serverFolder, typeof(Channel).GetCustomAttribute<JsonObjectAttribute>().Title + ".json");
+            File.WriteAllText(table,
+                "[{\"id\": 7, \"guid\": \"2283842a-8d47-4d52-9d8e-8a2a55b2e868\", \"active\": true, \"name\": \"Kanal Sieben\", \"language\": \"german\", \"server\": \"s1\"}]");
 
             var data = new Data();
             var channel = Assert.Single(await data.GetChannels());
-            Assert.Equal((7L, "Pika", "german", "s1", true), (channel.Id, channel.Name, channel.Language, channel.Server, channel.Active));
+            Assert.Equal((7L, "Kanal Sieben", "german", "s1", true), (channel.Id, channel.Name, channel.Language, channel.Server, channel.Active));
             Assert.Equal(Guid.Parse("2283842a-8d47-4d52-9d8e-8a2a55b2e868"), channel.Guid);
 
             data.Dispose();
             await Assert.ThrowsAsync<ObjectDisposedException>(() => data.GetChannels());
-            File.Delete(Path.Combine(serverFolder, "PikaTV.json"));
+            File.Delete(table);
             using var missing = new Data();
             await Assert.ThrowsAnyAsync<Exception>(() => missing.GetChannels());
         }
