@@ -49,8 +49,6 @@ namespace Tests
         {
             phones.ForEach(p => p.Stop());
             server.Close();
-            WelriTro.X.Common.Helpers.Settings.WifiOnly = false;
-            WelriTro.X.Common.Helpers.Settings.LaunchMuted = false;
         }
 
         async Task<Phone> Start(bool dismissNotice = false)
@@ -211,7 +209,8 @@ namespace Tests
             await Tap(phone, "[ic_menu_white_24dp.png]");
             await Tap(phone, "Wi-Fi only", 1);
             Assert.True(WelriTro.X.Common.Helpers.Settings.WifiOnly);
-            await Tap(phone, "[ic_menu_white_24dp.png]");
+
+            phone = await Start();
 
             await Tap(phone, "Rheinblick TV");
             Assert.Contains("Play", Texts(phone));

@@ -31,6 +31,7 @@ namespace Host
             DependencyService.RegisterSingleton<ITitleBarService>(new TitleBarService());
             DependencyService.RegisterSingleton<IDeviceOrientation>(phone.orientation);
             DependencyService.RegisterSingleton<IDeserializer>(new PropertiesStore(dataFolder));
+            Plugin.Settings.CrossSettings.Load(dataFolder);
             AppSettings.ChannelsAddress = AppSettings.ApiAddress = channelsAddress;
             SimpleIoc.Default.Reset();
 
