@@ -154,7 +154,7 @@ namespace WelriTro.X.Common.Views
                     // layout.
                     var offsetX = (width - consumerAspect) / 2;
                     var offsetY = (height - consumerHeight) / 2;
-                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(offsetX, offsetY, consumerAspect, consumerHeight));
+                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x + offsetX, y + offsetY, consumerAspect, consumerHeight));
                 }
             }
         }
