@@ -252,6 +252,7 @@ namespace WelriTro.X.Common.ViewModel
             foreach (var recent in latest)
                 byKey[recent.Key].LastAccessed = recent.Accessed;
 
+            foreach (var discarded in RecentChannels) discarded.Cleanup();
             RecentChannels = new ObservableCollection<RecentChannelViewModel>(latest.Select(r => new RecentChannelViewModel(byKey[r.Key], r.Accessed)));
             FavoriteChannels = new ObservableCollection<ChannelViewModel>(allChannels.Where(c => c.IsFavorite));
             Languages = new ObservableCollection<LanguageViewModel>(allChannels
@@ -291,6 +292,7 @@ namespace WelriTro.X.Common.ViewModel
             var previous = RecentChannels.FirstOrDefault(r => r.Key == channel.Key);
             if (previous != null)
                 RecentChannels.Remove(previous);
+            previous?.Cleanup();
             RecentChannels.Add(new RecentChannelViewModel(channel, accessed));
         }
 

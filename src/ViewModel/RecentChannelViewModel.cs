@@ -30,8 +30,7 @@ namespace WelriTro.X.Common.ViewModel
 		public RecentChannelViewModel(ChannelViewModel reference, DateTime accessed)
 		{
 			Reference = reference;
-			// The handler is never removed, so the reference keeps this wrapper alive as long as
-			// the reference lives.
+			// Until Cleanup removes the handler, the reference keeps this wrapper alive.
 			Reference.PropertyChanged += ReferencePropertyChanged;
 			Accessed = accessed;
 		}
@@ -42,6 +41,12 @@ namespace WelriTro.X.Common.ViewModel
 			// nobody binds to.
 			if (properties.Contains(e.PropertyName)) RaisePropertyChanged(e.PropertyName);
 			else if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
+		}
+
+		public override void Cleanup()
+		{
+			Reference.PropertyChanged -= ReferencePropertyChanged;
+			base.Cleanup();
 		}
 
 		public ChannelViewModel Reference { get; private set; }
