@@ -29,7 +29,7 @@ namespace WelriTro.X.Common.Pages
             // context is the item, which is passed as the parameter.
             tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ToggleFavoriteCommand", source: myGrid));
             tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-            tapGesture.Tapped += TapGestureRecognizer_Tapped_1;
+            tapGesture.Tapped += FavoriteTapped;
             grid.GestureRecognizers.Add(tapGesture);
 
             var favoriteImage = new Image

@@ -161,7 +161,7 @@ namespace WelriTro.X.Common.Pages
 
             // Subscribe to message whenever our ViewModel
             // reports that a channel database update occurred.
-            MessagingCenter.Subscribe<MainViewModel, DbUpdateMessage>(this, "DbUpdated", (vm, msg) =>
+            MessagingCenter.Subscribe<MainViewModel, DbUpdateMessage>(this, Message.DbUpdated, (vm, msg) =>
             {
                 var builder = new StringBuilder();
                 // Only counts that have a value are listed. If all are null, the text is empty.
@@ -173,11 +173,11 @@ namespace WelriTro.X.Common.Pages
                 // nothing.
                 ShowMessage(new UserNotificationMessage("Channels were updated.", builder.ToString(), "OK", null, null));
             });
-            MessagingCenter.Subscribe<MainViewModel, UserNotificationMessage>(this, "UserNotify", (vm, msg) =>
+            MessagingCenter.Subscribe<MainViewModel, UserNotificationMessage>(this, Message.UserNotification, (vm, msg) =>
             {
                 ShowMessage(msg);
             });
-            MessagingCenter.Subscribe<MainViewModel, NavigateToPageMessage>(this, "NavigateToPage", (vm, msg) =>
+            MessagingCenter.Subscribe<MainViewModel, NavigateToPageMessage>(this, Message.NavigateToPage, (vm, msg) =>
             {
                 // PageType must derive from Page and have a public parameterless constructor, or
                 // this line throws.
@@ -186,17 +186,17 @@ namespace WelriTro.X.Common.Pages
             });
 
             if (BindingContext is INotifyPropertyChanged np)
-                np.PropertyChanged += Np_PropertyChanged;
+                np.PropertyChanged += ViewModel_PropertyChanged;
 
             // InitializeAsync is started but not awaited.
-            if (BindingContext is IInitable initPage)
-                initPage.InitializeAsync();
+            if (BindingContext is IInitable initable)
+                initable.InitializeAsync();
 
             if (Device.RuntimePlatform == Device.Android)
                 VideoPlayer.IsVisible = true;
         }
 
-        private void Np_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var vm = (MainViewModel)sender;
             if (e.PropertyName == nameof(vm.VideoSource))
@@ -215,15 +215,15 @@ namespace WelriTro.X.Common.Pages
                 VideoPlayer.IsVisible = false;
 
             MessagingCenter.Unsubscribe<DeviceOrientationChangeMessage>(this, DeviceOrientationChangeMessage.MessageId);
-            MessagingCenter.Unsubscribe<MainViewModel, DbUpdateMessage>(this, "DbUpdated");
-            MessagingCenter.Unsubscribe<MainViewModel, UserNotificationMessage>(this, "UserNotify");
-            MessagingCenter.Unsubscribe<MainViewModel, NavigateToPageMessage>(this, "NavigateToPage");
+            MessagingCenter.Unsubscribe<MainViewModel, DbUpdateMessage>(this, Message.DbUpdated);
+            MessagingCenter.Unsubscribe<MainViewModel, UserNotificationMessage>(this, Message.UserNotification);
+            MessagingCenter.Unsubscribe<MainViewModel, NavigateToPageMessage>(this, Message.NavigateToPage);
 
             if (BindingContext is INotifyPropertyChanged np)
-                np.PropertyChanged -= Np_PropertyChanged;
+                np.PropertyChanged -= ViewModel_PropertyChanged;
 
-            if (BindingContext is IInitable initPage)
-                initPage.UninitializeAsync();
+            if (BindingContext is IInitable initable)
+                initable.UninitializeAsync();
 
             base.OnDisappearing();
         }
@@ -280,7 +280,7 @@ namespace WelriTro.X.Common.Pages
             }
         }
 
-        private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        private async void FavoriteTapped(object sender, EventArgs e)
         {
             var current = (VisualElement)sender;
 
@@ -291,7 +291,7 @@ namespace WelriTro.X.Common.Pages
                 // ancestor matches, nothing is reset.
                 if (current.GetType() == typeof(SfListView))
                     break;
-                current = current.Parent as Xamarin.Forms.VisualElement;
+                current = current.Parent as VisualElement;
             }
 
             if (current != null)
@@ -326,10 +326,9 @@ namespace WelriTro.X.Common.Pages
                 newPlayer.SetBinding(VideoPlayer.StateProperty, nameof(MainViewModel.PlayerState), BindingMode.OneWayToSource);
                 newPlayer.SetBinding(VideoPlayer.VolumeProperty, nameof(MainViewModel.Volume), BindingMode.TwoWay);
                 // The VideoPlayer field is reassigned after the swap, so later Pause calls in
-                // OnDisappearing and Np_PropertyChanged reach the new player.
+                // OnDisappearing and ViewModel_PropertyChanged reach the new player.
                 VideoContainer.Content = newPlayer;
                 VideoPlayer = newPlayer;
-                oldPlayer = null;
             }
         }
 
