@@ -46,8 +46,6 @@ namespace WelriTro.X.Common.Views
 
         static void AspectPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = (VisualElement)bindable;
-            var newAspect = (double)newValue;
         }
 
         static void SelfAspectPropertyChanged(BindableObject bindable, object oldValue, object newValue)
@@ -60,27 +58,27 @@ namespace WelriTro.X.Common.Views
         {
             bool useWidthBasis = IsValidMeasure(widthConstraint);
             bool useHeightBasis = IsValidMeasure(heightConstraint);
-            double useSelfAspect = SelfAspect;
+            double selfAspect = SelfAspect;
             // Falls back to default measuring when there is no usable aspect or both constraints
             // are infinite or zero.
-            if (!IsValidMeasure(useSelfAspect) || (!useWidthBasis && !useHeightBasis))
+            if (!IsValidMeasure(selfAspect) || (!useWidthBasis && !useHeightBasis))
             {
                 return base.OnMeasure(widthConstraint, heightConstraint);
             }
 
             if (useWidthBasis && useHeightBasis)
             {
-                useWidthBasis = UseWidthAsBasis(useSelfAspect, widthConstraint, heightConstraint);
+                useWidthBasis = UseWidthAsBasis(selfAspect, widthConstraint, heightConstraint);
             }
 
             if (useWidthBasis)
             {
                 // For example, a width of 320 with an aspect of 16/9 gives a height of 180.
-                heightConstraint = widthConstraint / useSelfAspect;
+                heightConstraint = widthConstraint / selfAspect;
             }
             else
             {
-                widthConstraint = heightConstraint * useSelfAspect;
+                widthConstraint = heightConstraint * selfAspect;
             }
 
             foreach (var child in Children)
@@ -120,10 +118,10 @@ namespace WelriTro.X.Common.Views
         {
             foreach (var child in Children)
             {
-                var consumerAspect = width;
-                var consumerHeight = height;
-                var unqualifiedRequestedAspect = (double)child.GetValue(AspectLayout.AspectProperty);
-                if (double.IsNaN(unqualifiedRequestedAspect))
+                var childWidth = width;
+                var childHeight = height;
+                var childAspect = (double)child.GetValue(AspectLayout.AspectProperty);
+                if (double.IsNaN(childAspect))
                 {
                     Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x, y, width, height));
                 }
@@ -132,29 +130,29 @@ namespace WelriTro.X.Common.Views
                     // When one side is zero, the other side alone fixes the size.
                     if (width > 0 && height > 0)
                     {
-                        if (UseWidthAsBasis(unqualifiedRequestedAspect, width, height))
+                        if (UseWidthAsBasis(childAspect, width, height))
                         {
-                            consumerHeight = width / unqualifiedRequestedAspect;
+                            childHeight = width / childAspect;
                         }
                         else
                         {
-                            consumerAspect = height * unqualifiedRequestedAspect;
+                            childWidth = height * childAspect;
                         }
                     }
                     else if (width > 0)
                     {
-                        consumerHeight = width / unqualifiedRequestedAspect;
+                        childHeight = width / childAspect;
                     }
                     else
                     {
-                        consumerAspect = height * unqualifiedRequestedAspect;
+                        childWidth = height * childAspect;
                     }
 
                     // Centres the child; the offset is negative when the child is larger than the
                     // layout.
-                    var offsetX = (width - consumerAspect) / 2;
-                    var offsetY = (height - consumerHeight) / 2;
-                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x + offsetX, y + offsetY, consumerAspect, consumerHeight));
+                    var offsetX = (width - childWidth) / 2;
+                    var offsetY = (height - childHeight) / 2;
+                    Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(child, new Rectangle(x + offsetX, y + offsetY, childWidth, childHeight));
                 }
             }
         }
