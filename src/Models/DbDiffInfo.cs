@@ -34,7 +34,7 @@ namespace WelriTro.X.Common.Models
             // counts B or C only if their hashes differ.
             Added = newItems.Keys.Except(existingItems.Keys).Count();
             Deleted = existingItems.Keys.Except(newItems.Keys).Count();
-            Updated = intersection.Count(k => newItems[k].GetHashCode() != existingItems[k].GetHashCode());
+            Updated = intersection.Count(k => newItems[k] != existingItems[k]);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace WelriTro.X.Common.Service
 {
     class ChannelsService : IChannelsService
 	{
-		public async Task<List<WelriTro.Common.Models.TvChannel>> GetChannels()
+		public async Task<List<TvChannel>> GetChannels()
 		{
 			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { BaseAddress = new Uri(AppSettings.ChannelsAddress) })
 			{
@@ -19,7 +19,7 @@ namespace WelriTro.X.Common.Service
 					string jsonText = await client.GetStringAsync(string.Format("api/app/All?ac={0}", Guids.GetCurrentGuid().ToString()));
 
 					// Parsing runs off the calling thread so a long list doesn't stall it.
-					return await System.Threading.Tasks.Task.Run(() => JsonConvert.DeserializeObject<List<WelriTro.Common.Models.TvChannel>>(jsonText));
+					return await Task.Run(() => JsonConvert.DeserializeObject<List<TvChannel>>(jsonText));
 				}
 				catch (Exception)
 				{
