@@ -28,7 +28,7 @@ namespace WelriTro.X.Common.Pages
 
 				var placeholder = new Image ();
 				Grid.SetRowSpan (placeholder, 2);
-				placeholder.Source = (ImageSource)new ImageSourceConverter ().ConvertFromInvariantString ("ic_tv_white_48dp.png");
+				placeholder.Source = "ic_tv_white_48dp.png";
 				placeholder.HeightRequest = 48d;
 				placeholder.WidthRequest = 48d;
 				placeholder.HorizontalOptions = LayoutOptions.Center;
