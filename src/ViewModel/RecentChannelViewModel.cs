@@ -85,8 +85,8 @@ namespace WelriTro.X.Common.ViewModel
 		#region new Properties
 		public new Guid Key { get { return Reference.Key; } }
 		public new string Name { get { return Reference.Name; } }
-		public new Xamarin.Forms.Color BackgroundColor { get { return Reference.BackgroundColor; } }
-		public new Xamarin.Forms.ImageSource ImageSource { get { return Reference.ImageSource; } }
+		public new Color BackgroundColor { get { return Reference.BackgroundColor; } }
+		public new ImageSource ImageSource { get { return Reference.ImageSource; } }
 		public new string VideoUrl { get { return Reference.VideoUrl; } }
 		public new string Language { get { return Reference.Language; } }
 		public new string Country { get { return Reference.Country; } }
